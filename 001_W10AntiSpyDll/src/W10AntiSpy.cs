@@ -1242,11 +1242,10 @@ namespace W10AntiSpyDll
 
       #endregion
       #region Update features
-      // The value name holds a trailing space, and it is written under a WindowsUpdate\AU subkey
-      // created first.
+      // AUOptions is written under a WindowsUpdate\AU subkey created first.
       currRegKeyValue = new RegKeyValue(
         regPath: @"HKEY_LOCAL_MACHINE\SOFTWARE\Policies\Microsoft\Windows\",
-        regKey: "AUOptions ",
+        regKey: "AUOptions",
         desiredRegValue: 2,
         originalRegValue: 3,
         winUpdateCompatible: false)
@@ -1447,7 +1446,7 @@ namespace W10AntiSpyDll
         // Adds to actionObjects from the worker thread with no lock; List<T> is not thread-safe,
         // so callers reading or changing the list before initdone can see it mid-update.
         foreach (string appname in Pshell.packages.Keys)
-          actionObjects.Add(new ActionObject(Feature.APP, category: ActionObject.Category.App, mandatory: true, txt: appname));
+          actionObjects.Add(new ActionObject(Feature.APP, category: ActionObject.Category.Others, mandatory: true, txt: appname));
 
         // If no handler is attached yet when the listing finishes, the event is skipped and never
         // raised later; handlers must be attached right after construction.
