@@ -11,7 +11,6 @@ using AbCommons.Factories;
 using AbCommons.Interfaces;
 using AbDefault;
 using System.Windows.Threading;
-using Windows10Privacy.Views;
 
 namespace Windows10Privacy
 {
@@ -29,7 +28,7 @@ namespace Windows10Privacy
 
         protected override AppInformation CreateAppInformation()
         {
-            return EvaluateCompilerFeatureFlags(AppInformationFactory.Create(Properties.Settings.Default.Properties));
+            return EvaluateCompilerFeatureFlags(AppInformationFactory.Create(Windows10Privacy.Properties.Settings.Default.Properties));
         }
 
         protected override Window CreateMainWindow()
@@ -73,9 +72,8 @@ namespace Windows10Privacy
                         {
                             try
                             {
-                                // The loop stops at the first activated feature that is not ON, so
-                                // at most one setting is re-applied per run. A status other than
-                                // ON or OFF also stops the loop without setting anything.
+                                // Every activated feature that reads OFF is set on again. A status
+                                // other than ON or OFF is left as it is.
                                 if (ao.isSet().status != W10PState.Status.ON)
                                 {
                                     if (ao.isSet().status == W10PState.Status.OFF)
@@ -89,7 +87,6 @@ namespace Windows10Privacy
                                             //we ignore
                                         }
                                     }
-                                    break;
                                 }
                             }
                             catch (Exception)

@@ -25,6 +25,7 @@ namespace Windows10Privacy
         public MainWindow()
         {
             InitializeComponent();
+            thisInstance = this;
         }
 
         /// <summary>
@@ -102,7 +103,7 @@ namespace Windows10Privacy
                     // thread, so it does not keep the process alive at exit.
                     Thread t = new Thread(() =>
                     {
-                        while (settings.Visibility == Visibility.Visible)
+                        while (settings.Dispatcher.Invoke(() => settings.Visibility) == Visibility.Visible)
                         {
                             Thread.Sleep(1);
                         }
@@ -177,7 +178,7 @@ namespace Windows10Privacy
             //create a thread that checks whether it gets closed - if so enable the main window
             Thread t = new Thread(() =>
             {
-                while (mb != null && mb.Visibility == Visibility.Visible)
+                while (mb != null && mb.Dispatcher.Invoke(() => mb.Visibility) == Visibility.Visible)
                 {
                     Thread.Sleep(1);
                 }
@@ -193,10 +194,12 @@ namespace Windows10Privacy
         private void showOneClickScreen()
         {
             disable();
+            // The container is hidden while a warning is shown, so it is shown again here.
+            oneclickscreenwindow.Visibility = Visibility.Visible;
             oneclickscreen.Visibility = Visibility.Visible;
             Thread t = new Thread(() =>
             {
-                while (oneclickscreen.Visibility == Visibility.Visible)
+                while (oneclickscreen.Dispatcher.Invoke(() => oneclickscreen.Visibility) == Visibility.Visible)
                 {
                     Thread.Sleep(1);
                 }
@@ -399,12 +402,11 @@ namespace Windows10Privacy
 
                                     foreach (ActionObject obj in w10as.actionObjects)
                                     {
-                                        // Version filter: maxwindowsVersion is exclusive,
-                                        // minwindowsVersion is inclusive, and 0 means no limit. An
-                                        // object that sets both limits is never listed. For
-                                        // example, min 0 and max 17134 show the switch only on
-                                        // builds below 17134.
-                                        if ((obj.maxwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion < obj.maxwindowsVersion) && (obj.minwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion >= obj.minwindowsVersion) && (obj.minwindowsVersion == 0 || obj.maxwindowsVersion == 0) && obj.category == cat)
+                                        // Version filter: both limits are inclusive, and 0 means no
+                                        // limit. An object that sets both limits is never listed.
+                                        // For example, min 0 and max 17134 show the switch only on
+                                        // builds up to 17134.
+                                        if ((obj.maxwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion <= obj.maxwindowsVersion) && (obj.minwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion >= obj.minwindowsVersion) && (obj.minwindowsVersion == 0 || obj.maxwindowsVersion == 0) && obj.category == cat)
                                         {
                                             SwitchButtonCTL btn = null;
                                             // isSet is called off the UI thread; only the control
@@ -551,7 +553,7 @@ namespace Windows10Privacy
                 donation.Visibility = Visibility.Visible;
                 Thread t = new Thread(() =>
                 {
-                    while (donation.Visibility == Visibility.Visible)
+                    while (donation.Dispatcher.Invoke(() => donation.Visibility) == Visibility.Visible)
                     {
                         Thread.Sleep(1);
                     }
@@ -624,6 +626,8 @@ namespace Windows10Privacy
             {
                 txtPercentDescription.Text = L.g("percentDescription3");
             }
+            btnOptimize.Content = L.g("btnOptimize");
+            btnReboot.Content = L.g("btnReboot");
         }
 
         private void btn_OnOffNeedsRestart(object sender, RoutedEventArgs e)
