@@ -57,8 +57,9 @@ namespace Windows10Privacy.Tests
         {
             string[] paths =
             {
-                @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\DataCollection",
+                @"HKEY_LOCAL_MACHINE\SOFTWARE\Policies\Microsoft\Windows",
                 @"HKEY_LOCAL_MACHINE\SOFTWARE\Policies\Microsoft\Windows\DataCollection",
+                @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\DataCollection",
                 @"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Policies\Microsoft\Windows\DataCollection",
             };
             TestMachine.Build(15063);
@@ -67,8 +68,7 @@ namespace Windows10Privacy.Tests
             ActionObject telemetry = Entry(TestMachine.AntiSpy(), W10AntiSpy.Feature.telemetry);
 
             Assert.Equal(OK, telemetry.setOn().status);
-            Assert.All(paths.Append(@"HKEY_LOCAL_MACHINE\SOFTWARE\Policies\Microsoft\Windows"),
-                path => Assert.Equal(1, Registry.GetValue(path, "AllowTelemetry", null)));
+            Assert.All(paths, path => Assert.Equal(1, Registry.GetValue(path, "AllowTelemetry", null)));
             Assert.Equal(OFF, telemetry.setOff().status);
             Assert.All(paths, path => Assert.Null(Registry.GetValue(path, "AllowTelemetry", null)));
         }

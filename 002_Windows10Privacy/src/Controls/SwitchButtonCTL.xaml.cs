@@ -73,7 +73,8 @@ namespace Windows10Privacy.Controls
                     AbstractApplication.Log.Error("An error occured on switching a feature:", ex);
                     state = new W10PState(W10PState.Status.USER_LEVEL_ERROR);
                 }
-                Dispatcher.Invoke(new Action(() => showResult(state)));
+                // Not waited for, so that the exit, which waits for this thread, is not blocked.
+                Dispatcher.BeginInvoke(new Action(() => showResult(state)));
             }));
         }
 
