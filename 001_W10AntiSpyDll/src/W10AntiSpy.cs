@@ -896,14 +896,14 @@ namespace W10AntiSpyDll
         new RegKeyValue(
           regPath: @"HKCU\Software\Microsoft\InputPersonalization",
           regKey: "RestrictImplicitInkCollection",
-          desiredRegValue: 0,
-          originalRegValue: 1,
+          desiredRegValue: 1,
+          originalRegValue: 0,
           winUpdateCompatible: false),
         new RegKeyValue(
           regPath: @"HKCU\Software\Microsoft\InputPersonalization",
           regKey: "RestrictImplicitTextCollection",
-          desiredRegValue: 0,
-          originalRegValue: 1,
+          desiredRegValue: 1,
+          originalRegValue: 0,
           winUpdateCompatible: false)
       }, ActionObject.Category.DataProtection, mandatory: true, minVersion: (int)WindowsMinMax.Windows1903));
 
@@ -1257,14 +1257,14 @@ namespace W10AntiSpyDll
         currRegKeyValue
       }, ActionObject.Category.Tweak, mandatory: true, minVersion: (int)WindowsMinMax.Windows1903));
 
-      // Writing 1 to CameraEnabled turns the value on; undo sets 0.
+      // Writing 0 to CameraEnabled turns the camera on the lock screen off; undo sets 1.
       actionObjects.Add(new ActionObject(Feature.camlockscreen, new List<RegKeyValue>
       {
         new RegKeyValue(
           regPath: @"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\Authentication\LogonUI\AccessPage\Camera",
           regKey: "CameraEnabled",
-          desiredRegValue: 1,
-          originalRegValue: 0,
+          desiredRegValue: 0,
+          originalRegValue: 1,
           winUpdateCompatible: false)
       }, ActionObject.Category.DataProtection, mandatory: true));
 

@@ -96,12 +96,33 @@ namespace Windows10Privacy.Tests
             TestMachine.Build(18362);
             TestMachine.EmptyKey(input + @"\TrainedDataStore");
             Registry.SetValue(input + @"\TrainedDataStore", "HarvestContacts", 0);
-            Registry.SetValue(input, "RestrictImplicitInkCollection", 1);
-            Registry.SetValue(input, "RestrictImplicitTextCollection", 1);
+            Registry.SetValue(input, "RestrictImplicitInkCollection", 0);
+            Registry.SetValue(input, "RestrictImplicitTextCollection", 0);
             ActionObject recognizeMe = Entry(TestMachine.AntiSpy(), W10AntiSpy.Feature.recognireMe);
 
             Assert.Equal(CRIPPLIED, recognizeMe.isSet().status);
             Assert.Equal(OK, recognizeMe.setOn().status);
+            Assert.Equal(1, Registry.GetValue(input, "RestrictImplicitInkCollection", null));
+            Assert.Equal(1, Registry.GetValue(input, "RestrictImplicitTextCollection", null));
+        }
+
+        [Fact]
+        public void UpdateAndLockScreenCameraFeaturesWriteTheValuesWindowsReads()
+        {
+            const string policies = @"HKEY_LOCAL_MACHINE\SOFTWARE\Policies\Microsoft\Windows";
+            const string camera = CurrentVersion + @"\Authentication\LogonUI\AccessPage\Camera";
+            TestMachine.Build(18362);
+            TestMachine.EmptyKey(policies);
+            TestMachine.EmptyKey(camera);
+            Registry.SetValue(camera, "CameraEnabled", 1);
+            W10AntiSpy antiSpy = TestMachine.AntiSpy();
+            ActionObject camlockscreen = Entry(antiSpy, W10AntiSpy.Feature.camlockscreen);
+
+            Assert.Equal(OK, Entry(antiSpy, W10AntiSpy.Feature.autoupdate).setOn().status);
+            Assert.Equal(2, Registry.GetValue(policies + @"\WindowsUpdate\AU", "AUOptions", null));
+            Assert.Equal(OFF, camlockscreen.isSet().status);
+            Assert.Equal(OK, camlockscreen.setOn().status);
+            Assert.Equal(0, Registry.GetValue(camera, "CameraEnabled", null));
         }
 
         [Fact]
