@@ -121,13 +121,12 @@ namespace Windows10Privacy
                 circleControl.progressbar.Percentage = 65;
 
                 // The first fill runs with loading animations for the Others category. When
-                // initdone fires, the list is filled a second time without them. Because neither
-                // call forces the lock, a reload that is still running causes the second call to
-                // be skipped.
+                // initdone fires, the list is filled a second time without them; that call forces
+                // the lock, so it waits for a first fill that is still running.
                 reloadFeatureList(disableanimations: false);
                 w10as.initdone += (object senderx, EventArgs ex) =>
                 {
-                    reloadFeatureList();
+                    reloadFeatureList(forceenter: true);
                 };
 
                 //Show one click screen if this is the first time that the user launched the app
@@ -359,9 +358,9 @@ namespace Windows10Privacy
         {
             Thread t = new Thread(() =>
             {
+                bool gotLock = false;
                 try
                 {
-                    bool gotLock = false;
                     if (forceenter)
                     {
                         Monitor.Enter(reloadLock); //Wait for the other instance to be completed...
@@ -527,10 +526,15 @@ namespace Windows10Privacy
                         {
                             checkPercent();
                         }));
-                        Monitor.Exit(reloadLock);
                     }
                 }
                 catch (Exception ex) { AbstractApplication.Log.Error("An error occured:", ex); }
+                finally
+                {
+                    // Released on every path, so a failed reload does not block the next ones.
+                    if (gotLock)
+                        Monitor.Exit(reloadLock);
+                }
             });
             App.tp.addThreadAndStart(t);
         }
@@ -601,6 +605,9 @@ namespace Windows10Privacy
                         // counted.
                         if ((obj.maxwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion > obj.maxwindowsVersion || obj.minwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion < obj.minwindowsVersion) && (obj.minwindowsVersion != 0 || obj.maxwindowsVersion != 0) && ((obj.maxwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion > obj.maxwindowsVersion || obj.minwindowsVersion != 0) && (obj.minwindowsVersion == 0 || JCS.OSVersionInfo.BuildVersion < obj.minwindowsVersion || obj.maxwindowsVersion != 0)))
                             break; //Windows versions doesnt match ... this includes that is not supported >_>
+                        // A feature that sets both limits is never listed, so it is not counted either.
+                        if (obj.minwindowsVersion != 0 && obj.maxwindowsVersion != 0)
+                            break;
                         // Only OK counts as done here; CRIPPLIED does not, even though the list
                         // shows it as checked.
                         if (obj.isSet().status == W10PState.Status.OK)
