@@ -9,7 +9,7 @@
 set -euo pipefail
 build=${1:?usage: windows10-registry.sh BUILD FOLDER}
 folder=${2:?usage: windows10-registry.sh BUILD FOLDER}
-table=$(dirname "$0")/../001_W10AntiSpyDll/src/W10AntiSpy.cs
+table=$(dirname "$0")/../W10AntiSpyDll/src/W10AntiSpy.cs
 
 # Makes the key for a path such as HKLM\SOFTWARE\Microsoft and prints its folder. Mono names
 # each key's folder in lower case.
