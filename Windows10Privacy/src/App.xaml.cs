@@ -97,8 +97,7 @@ namespace Windows10Privacy
                     }
                     // Check mode always ends the app here, even when nothing was changed.
                     Current.Shutdown();
-                    result = false;
-                    return result;
+                    return false;
                 }
             }
 
