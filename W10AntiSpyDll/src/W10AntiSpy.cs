@@ -1504,7 +1504,7 @@ namespace W10AntiSpyDll
     /// Runs an external program with the given arguments and blocks until its standard output
     /// closes; output is read and discarded.
     /// </summary>
-    private void runProcess(string process, string comments)
+    private void runProcess(string process, string arguments)
     {
       try
       {
@@ -1513,7 +1513,7 @@ namespace W10AntiSpyDll
           StartInfo =
           {
             FileName = process,
-            Arguments = comments,
+            Arguments = arguments,
             CreateNoWindow = false,
             RedirectStandardOutput = true,
             UseShellExecute = false

@@ -384,9 +384,9 @@ namespace Windows10Privacy
                             try
                             {
                                 bool isin = false;
-                                foreach (ActionObject btn in w10as.actionObjects)
+                                foreach (ActionObject ao in w10as.actionObjects)
                                 {
-                                    if (btn.category == cat)
+                                    if (ao.category == cat)
                                     {
                                         isin = true;
                                         break;
