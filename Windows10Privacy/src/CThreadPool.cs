@@ -19,9 +19,9 @@ namespace Windows10Privacy
         private static bool disposed = false;
 
         /// <summary>
-        /// adds a thread to the ThreadPool open parameter
+        /// Adds a thread to the ThreadPool and starts it
         /// </summary>
-        /// <returns>The add.</returns>
+        /// <returns>false once the ThreadPool is disposed; the thread is then not started</returns>
         /// <param name="t">Thread to add</param>
         public bool addThreadAndStart(Thread t)
         {
